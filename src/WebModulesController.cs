@@ -50,7 +50,7 @@ namespace WebModules
                 // This runs only while no instance exists, so the callback is assigned once per
                 // instance lifetime.
                 s_newBrowserVersion = OnNewBrowserVersionAvailable;
-                var webview = new CTXBrowserFactory().GetBrowser(browserEnvironment, "WebModulesView");
+                var webview = new CTXBrowserFactory().GetBrowser(browserEnvironment, "WebModulesView", s_newBrowserVersion);
                 s_webModulesControllerInstance = new WebModulesController(wpfRoot, webview, browserEnvironment);
             }
             return s_webModulesControllerInstance;
