@@ -148,18 +148,20 @@ namespace WebModules
         public void CloseWebModuleInstances()
         {
             Tracer.WebModules.Trace("Closing UI Instance for WebModules...");
-            // This tears down the shared singleton, not necessarily this object. After it,
-            // GetInstance builds a new controller and browser.
-            s_webModulesControllerInstance._hostIndexControl.RemoveElementFromGrid(Grids.CENTRE);
-            s_webModulesControllerInstance.MainView.CloseBrowser();
-            s_webModulesControllerInstance.AccountConfig?.Dispose();
-            // The event is detached from this object's Aml, but the singleton's Aml is the one
-            // disposed. These are the same only when this object is the singleton.
+            // This tears down the shared singleton, not necessarily this object; when no singleton
+            // is held (a test instance, or one dropped for a new browser version), this object.
+            // After it, GetInstance builds a new controller and browser.
+            var instance = s_webModulesControllerInstance ?? this;
+            instance._hostIndexControl.RemoveElementFromGrid(Grids.CENTRE);
+            instance.MainView.CloseBrowser();
+            instance.AccountConfig?.Dispose();
+            // The event is detached from this object's Aml, but the torn-down instance's Aml is the
+            // one disposed. These are the same only when that instance is this object.
             if (Aml != null)
             {
                 Aml.AMLErrorReceivedEvent -= Aml_AMLErrorReceivedEvent;
             }
-            s_webModulesControllerInstance.Aml?.Dispose();
+            instance.Aml?.Dispose();
             s_webModulesControllerInstance = null;
         }
 
