@@ -214,9 +214,9 @@ namespace WebModules
                     // found, a reload would not change anything, so the error is reported.
                     if (orphanProcessIds.Count > 0)
                     {
-                        foreach (var procsId in orphanProcessIds)
+                        foreach (var processId in orphanProcessIds)
                         {
-                            _processHelper.KillProcess(procsId);
+                            _processHelper.KillProcess(processId);
                         }
                         // The refresh reloads the URL built in the constructor, so the page gets
                         // the same initData again.
@@ -244,12 +244,12 @@ namespace WebModules
 
         private List<int> GetOrphanProcessIds()
         {
-            var orphanSelfServiceEdgeWebViewIds = _processHelper.GetAllSelfServiceEdgeWebViewProcesseInfosForCurrentUser();
+            var selfServiceEdgeWebViewProcessIds = _processHelper.GetAllSelfServiceEdgeWebViewProcesseInfosForCurrentUser();
             var matchedSelfServiceEdgeWebViewProcessIds = _browserEnvironment.GetProcessInfos();
             // Process infos that the browser environment still claims are set aside, and what is
             // left belongs to no live browser. Except also removes duplicates, so each id is ended
             // once.
-            return orphanSelfServiceEdgeWebViewIds.Except(matchedSelfServiceEdgeWebViewProcessIds).ToList();
+            return selfServiceEdgeWebViewProcessIds.Except(matchedSelfServiceEdgeWebViewProcessIds).ToList();
         }
     }
 }
