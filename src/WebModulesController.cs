@@ -125,7 +125,7 @@ namespace WebModules
 
             if (AccountConfig != null)
             {
-                initData.Add("accountConfig",AccountConfig?.GetAccountConfigInitData());
+                initData.Add("accountConfig",AccountConfig.GetAccountConfigInitData());
             }
 
             if (sentryInitData == null)
